@@ -300,6 +300,19 @@ namespace TORRELIO.Common
             return (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(listElementType));
         }
 
+        /// <summary>
+        /// A read-only view of the list, without a copy, so later changes to the list show through.
+        /// </summary>
+        public static IReadOnlyList<T> AsReadOnly<T>(this IList<T> list)
+        {
+            if (list == null)
+            {
+                throw new ArgumentNullException("list");
+            }
+
+            return new System.Collections.ObjectModel.ReadOnlyCollection<T>(list);
+        }
+
         public static string AsHttpGetQueryString<T>(this IEnumerable<KeyValuePair<string, T>> parameters)
         {
             if (parameters == null)

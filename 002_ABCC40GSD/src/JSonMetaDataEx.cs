@@ -1,19 +1,26 @@
-using Common;
+using TORRELIO.Common;
 using System.Collections.Generic;
 using System.IO.Ports;
 using System.Net.Http;
 using System.Runtime.Serialization.Json;
 using System.Web.Script.Serialization;
 using System.Windows.Forms;
+using System.Xml.Serialization;
 
 namespace ABCC40_GSD
 {
     /// <summary>
     /// Extended parameter description: each list holds one entry per data type, so one parameter
-    /// can carry several types, descriptors and element names.
+    /// can carry several types, descriptors and element names. It serves both endpoints; the
+    /// older format fills only the shared fields.
     /// </summary>
     internal class JSonMetaDataEx
     {
+        public int IO
+        {
+            get; set;
+        }
+
         public int Instance { get; set; }
 
         public string Name { get; set; }
@@ -26,34 +33,72 @@ namespace ABCC40_GSD
 
         public string Max { get; set; }
 
+        public int Access
+        {
+            get; set;
+        }
+
         public List<int> Descriptor { get; set; }
 
         public List<int> NumSubElements { get; set; }
 
         public List<string> ElementName { get; set; }
 
+        /// <summary>
+        /// Each inner list holds integers per entry; NameId and Units stay null when built from the
+        /// older format.
+        /// </summary>
+        [XmlArray("NameId")]
+        public List<List<int>> NameId { get; set; }
+
+        [XmlArray("Units")]
+        public List<List<int>> Units { get; set; }
+
+        /// <summary>
+        /// Parameterless constructor needed for JSON deserialization.
+        /// </summary>
         public JSonMetaDataEx()
         {
+            IO = 0;
         }
 
         /// <summary>
         /// Wraps the single old values in one-item lists. The old Access value becomes the only
-        /// descriptor, and the parameter name doubles as its one element name.
+        /// descriptor, and the parameter name doubles as its one element name. IO is fixed at 0
+        /// because the old format carries no such value.
         /// </summary>
         public JSonMetaDataEx(JSonMetaData oldFormat)
         {
             JSonMetaDataEx ret = this;
 
+            ret.IO = 0;
             ret.DataType = new List<int>() { oldFormat.DataType };
             ret.Descriptor = new List<int>() { oldFormat.Access };
             ret.ElementName = new List<string>() { oldFormat.Name };
             ret.NumElements = oldFormat.NumElements;
-            // Left empty, since the old format has no sub-element counts.
-            ret.NumSubElements = new List<int>();
+            // Left null, since the old format has no sub-element counts: GSDWriter then takes the
+            // per-element path.
+            ret.NumSubElements = null;
             ret.Max = oldFormat.Max;
             ret.Min = oldFormat.Min;
             ret.Instance = oldFormat.Instance;
             ret.Name = oldFormat.Name;
+            ret.Access = oldFormat.Access;
+        }
+
+        /// <summary>
+        /// Builds an entry by hand with no Min or Max range, leaving both null.
+        /// </summary>
+        public JSonMetaDataEx(int instance, string name, int numElements, int dataType, int access)
+        {
+            this.IO = 0;
+            this.Instance = instance;
+            this.Name = name;
+            this.NumElements = numElements;
+            this.DataType = new List<int>() { dataType };
+            this.Min = null;
+            this.Max = null;
+            this.Access = access;
         }
     }
 }
