@@ -72,7 +72,8 @@ namespace ABCC40_GSD
             var ipAddressFromCommandLine = string.Empty;
 
             // A valid IPv4 address as the first argument skips scanning: it is listed as a module
-            // with an empty mask and IDs 0, and generation is enabled straight away.
+            // with mask 0.0.0.0, which the subnet check accepts, and IDs 0, and generation is
+            // enabled straight away.
             if (args.Length > 1)
             {
                 if (!string.IsNullOrEmpty(args[1]))
@@ -80,7 +81,7 @@ namespace ABCC40_GSD
                     if (IPAddress.TryParse(args[1], out IPAddress ipAddress) && ipAddress.AddressFamily == AddressFamily.InterNetwork)
                     {
                         ipAddressFromCommandLine = args[1];
-                        this.modulesListBox.Items.Add(new ModuleInfo(ipAddressFromCommandLine, ipAddressFromCommandLine, string.Empty, 0, 0));
+                        this.modulesListBox.Items.Add(new ModuleInfo(ipAddressFromCommandLine, ipAddressFromCommandLine, IPZero, 0, 0));
                         this.modulesListBox.SelectedIndex = 0;
                         this.genGSDbutton.Enabled = true;
                     }
