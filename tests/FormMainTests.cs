@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.NetworkInformation;
+using System.Threading;
 using System.Windows.Forms;
 using ABCC40_GSD;
 using Xunit;
@@ -73,16 +75,26 @@ namespace Tests
         [Fact]
         public void HelpAboutOpensTheAboutDialogAndFileExitEndsTheProgram()
         {
-            using (var ui = new Ui())
+            // The program's own message loop, on a thread of its own: Exit ends it.
+            var shown = new List<string>();
+            var program = new Thread(() =>
             {
-                var form = new FormMain();
-                form.Show();
-                Ui.Field<ToolStripMenuItem>(form, "aboutToolStripMenuItem1").PerformClick();
-                Assert.Equal(new[] { "About TORRELIO PROFINET GSD Generator Tool" }, ui.Shown);
+                using (var ui = new Ui())
+                {
+                    var form = new FormMain();
+                    form.Shown += (sender, e) =>
+                    {
+                        Ui.Field<ToolStripMenuItem>(form, "aboutToolStripMenuItem1").PerformClick();
+                        Ui.Field<ToolStripMenuItem>(form, "closeToolStripMenuItem").PerformClick();
+                    };
+                    Application.Run(form);
+                    shown.AddRange(ui.Shown);
+                }
+            });
+            program.Start();
 
-                Ui.Field<ToolStripMenuItem>(form, "closeToolStripMenuItem").PerformClick();
-                Ui.PumpUntil(() => Application.OpenForms.Count == 0, 5);
-            }
+            Assert.True(program.Join(30000));
+            Assert.Equal(new[] { "About TORRELIO PROFINET GSD Generator Tool" }, shown);
         }
     }
 }
