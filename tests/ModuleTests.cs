@@ -89,6 +89,7 @@ namespace Tests
         private static void List(FormMain form, ModuleInfo module)
         {
             var modules = Ui.Field<ListBox>(form, "modulesListBox");
+            modules.Items.Clear();
             modules.Items.Add(module);
             modules.SelectedIndex = 0;
             Ui.Field<Button>(form, "genGSDbutton").Enabled = true;
@@ -174,14 +175,18 @@ namespace Tests
         }
 
         [Fact]
-        public void GenerateStopsAtAnEmptyRequiredFieldOrABadImage()
+        public void GenerateStopsAtAModuleOffTheSubnetAnEmptyRequiredFieldOrABadImage()
         {
             using (var ui = new Ui())
             {
                 var form = new FormMain();
                 form.Show();
-                List(form, new ModuleInfo(ModuleAddress, "module", "255.255.255.0", 1, 5));
+                List(form, new ModuleInfo("10.251.0.2", "module", "255.255.255.0", 1, 5));
+                Click(form, "genGSDbutton");
+                Assert.Equal(Localization.InfoCaption + ": " + Localization.WrongSubnet, ui.Shown.Last());
+                Assert.Equal(Localization.InvalidIPCaption, Status(form));
 
+                List(form, new ModuleInfo(ModuleAddress, "module", "255.255.255.0", 1, 5));
                 var fields = new[] { Localization.VendorIDCaption, Localization.DeviceIDCaption, Localization.VendorNameCaption, Localization.ProductNameCaption, Localization.OrderNumberCaption };
                 var boxes = new[] { "vendorIDtextBox", "deviceIDtextBox", "vendNameTextBox", "prodNameTextBox", "orderNoTextBox" };
                 for (int i = 0; i < fields.Length; i++)
@@ -215,7 +220,7 @@ namespace Tests
                 ui.MessageBoxAnswer = DialogResult.Cancel;
                 Click(form, "genGSDbutton");
                 Assert.Equal(Localization.InfoCaption + ": " + Localization.ImageFileEmpty, ui.Shown.Last());
-                Assert.Equal(8, ui.Shown.Count);
+                Assert.Equal(9, ui.Shown.Count);
                 File.Delete(png);
                 File.Delete(small);
             }
