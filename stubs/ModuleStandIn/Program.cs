@@ -26,7 +26,7 @@ namespace ModuleStandIn
         private readonly string stationName;
         private readonly bool old;
 
-        public Program(string adiListPath, string stationName, bool old)
+        private Program(string adiListPath, string stationName, bool old)
         {
             this.adis = (object[])this.json.DeserializeObject(File.ReadAllText(adiListPath));
             this.stationName = stationName;
@@ -42,7 +42,7 @@ namespace ModuleStandIn
         }
 
         /// <summary>Answers each discovery request (header 0xabc1, type 0) with one reply.</summary>
-        public void AnswerDiscovery()
+        private void AnswerDiscovery()
         {
             using (var socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp))
             {
@@ -93,7 +93,7 @@ namespace ModuleStandIn
         }
 
         /// <summary>Serves info.json, metadata2.json and metadata.json until the process ends.</summary>
-        public void ServeHttp(string prefix)
+        private void ServeHttp(string prefix)
         {
             var listener = new HttpListener();
             listener.Prefixes.Add(prefix);
@@ -111,7 +111,7 @@ namespace ModuleStandIn
         }
 
         /// <summary>The JSON text for a path, or null where this module has no such file.</summary>
-        public string Answer(string path, string offset, string count)
+        private string Answer(string path, string offset, string count)
         {
             if (path == "/adi/info.json")
             {
