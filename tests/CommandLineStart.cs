@@ -25,7 +25,7 @@ namespace Tests
                     Assert.True(Ui.Field<Button>(form, "genGSDbutton").Enabled);
 
                     ModuleTests.Generate(form, ui, args[1]);
-                    ModuleTests.AssertGenerated(form, ui, args[1]);
+                    ModuleTests.AssertGenerated(form, args[1]);
                 }
                 return 0;
             }

@@ -64,25 +64,30 @@ namespace Tests
         /// <summary>Fills the identity, picks a 70 x 40 BMP and generates into directory.</summary>
         internal static void Generate(FormMain form, Ui ui, string directory)
         {
-            Fill(form, "ACME", "Drive 1", "ORD-1");
+            Fill(form);
             string image = Path.Combine(directory, "image", "GSDML-01AB-0C-Drive.bmp");
             Directory.CreateDirectory(Path.GetDirectoryName(image));
-            using (var bitmap = new Bitmap(70, 40))
-            {
-                bitmap.Save(image, ImageFormat.Bmp);
-            }
+            SaveBitmap(image, 70, 40, ImageFormat.Bmp);
             Ui.Field<TextBox>(form, "imageNameTextBox").Text = image;
             ui.FileName = directory;
             Click(form, "genGSDbutton");
         }
 
-        private static void Fill(FormMain form, string vendorName, string productName, string orderNumber)
+        private static void Fill(FormMain form)
         {
             Ui.Field<TextBox>(form, "vendorIDtextBox").Text = "01AB";
             Ui.Field<TextBox>(form, "deviceIDtextBox").Text = "0C";
-            Ui.Field<TextBox>(form, "vendNameTextBox").Text = vendorName;
-            Ui.Field<TextBox>(form, "prodNameTextBox").Text = productName;
-            Ui.Field<TextBox>(form, "orderNoTextBox").Text = orderNumber;
+            Ui.Field<TextBox>(form, "vendNameTextBox").Text = "ACME";
+            Ui.Field<TextBox>(form, "prodNameTextBox").Text = "Drive 1";
+            Ui.Field<TextBox>(form, "orderNoTextBox").Text = "ORD-1";
+        }
+
+        private static void SaveBitmap(string path, int width, int height, ImageFormat format)
+        {
+            using (var bitmap = new Bitmap(width, height))
+            {
+                bitmap.Save(path, format);
+            }
         }
 
         /// <summary>Lists a module and enables Generate, as a scan that found it does.</summary>
@@ -101,7 +106,7 @@ namespace Tests
             Ui.PumpUntil(() => form.Enabled);
         }
 
-        internal static void AssertGenerated(FormMain form, Ui ui, string directory)
+        internal static void AssertGenerated(FormMain form, string directory)
         {
             string saved = Path.Combine(directory, $"GSDML-V2.33-ACME-Drive 1-{DateTime.Now:yyyyMMdd}.xml");
             XNamespace gsdml = "http://www.profibus.com/GSDML/2003/11/DeviceProfile";
@@ -153,7 +158,7 @@ namespace Tests
             {
                 var form = Scan(ui);
                 Generate(form, ui, directory);
-                AssertGenerated(form, ui, directory);
+                AssertGenerated(form, directory);
                 Assert.Equal(Localization.InfoCaption, ui.Shown.Last().Split(':')[0]);
             }
             Directory.Delete(directory, true);
@@ -191,23 +196,17 @@ namespace Tests
                 var boxes = new[] { "vendorIDtextBox", "deviceIDtextBox", "vendNameTextBox", "prodNameTextBox", "orderNoTextBox" };
                 for (int i = 0; i < fields.Length; i++)
                 {
-                    Fill(form, "ACME", "Drive 1", "ORD-1");
+                    Fill(form);
                     Ui.Field<TextBox>(form, boxes[i]).Text = string.Empty;
                     Click(form, "genGSDbutton");
                     Assert.Equal(string.Format(Localization.InputEmptyCaption, fields[i]) + ": " + string.Format(Localization.InputMessage, fields[i]), ui.Shown.Last());
                 }
 
-                Fill(form, "ACME", "Drive 1", "ORD-1");
+                Fill(form);
                 string png = Path.GetTempFileName();
                 string small = Path.GetTempFileName();
-                using (var bitmap = new Bitmap(70, 40))
-                {
-                    bitmap.Save(png, ImageFormat.Png);
-                }
-                using (var bitmap = new Bitmap(10, 10))
-                {
-                    bitmap.Save(small, ImageFormat.Bmp);
-                }
+                SaveBitmap(png, 70, 40, ImageFormat.Png);
+                SaveBitmap(small, 10, 10, ImageFormat.Bmp);
                 Ui.Field<TextBox>(form, "imageNameTextBox").Text = png;
                 Click(form, "genGSDbutton");
                 Assert.Equal(Localization.ErrorCaption + ": " + string.Format(Localization.ImageNotImage, png), ui.Shown.Last());
@@ -234,8 +233,7 @@ namespace Tests
                 var form = new FormMain();
                 form.Show();
                 List(form, new ModuleInfo("10.250.0.3", "module", "255.255.255.0", 1, 5));
-                Fill(form, "ACME", "Drive 1", "ORD-1");
-                ui.MessageBoxAnswer = DialogResult.OK;
+                Fill(form);
 
                 Click(form, "genGSDbutton");
 
