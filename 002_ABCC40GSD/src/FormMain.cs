@@ -523,27 +523,34 @@ namespace ABCC40_GSD
                 Form progressForm = new Searching(Properties.Localization.StatusCreatesGSDFile);
                 XDocument gsd = null;
                 progressForm.Show(this);
-                // Combo selections and the module address are read here on the UI thread, because
-                // the worker thread must not touch controls.
+                // Combo selections, text boxes, check boxes and the module address are read here on
+                // the UI thread, because the worker thread must not touch controls.
                 var mainFamily = this.cmbMainFamily.SelectedItem.ToString();
                 var conformanceClass = this.confClassComboBox.SelectedItem.ToString();
                 var media = this.phyMediumComboBox.SelectedItem.ToString();
                 var ipAddress = (this.modulesListBox.SelectedItem as ModuleInfo).IpAddress;
-                // The text boxes are read inside the lambda on the worker thread, and errorInfo is
-                // written from there through the out parameter.
+                var vendorId = this.vendorIDtextBox.Text;
+                var deviceId = this.deviceIDtextBox.Text;
+                var vendName = this.vendNameTextBox.Text;
+                var productName = this.prodNameTextBox.Text;
+                var ordNumber = this.orderNoTextBox.Text;
+                var graphicName = Path.GetFileNameWithoutExtension(this.imageNameTextBox.Text);
+                var im5 = this.im5checkBox.Checked;
+                var asset = this.assetCheckBox.Checked;
+                // errorInfo is written from the worker thread through the out parameter.
                 await Task.Run(() => (gsd = this.GeneratedGSD(
                 ipAddress,
-                this.vendorIDtextBox.Text,
-                this.deviceIDtextBox.Text,
+                vendorId,
+                deviceId,
                 mainFamily,
-                this.vendNameTextBox.Text,
-                this.prodNameTextBox.Text,
-                this.orderNoTextBox.Text,
-                Path.GetFileNameWithoutExtension(this.imageNameTextBox.Text),
-                this.im5checkBox.Checked,
+                vendName,
+                productName,
+                ordNumber,
+                graphicName,
+                im5,
                 conformanceClass,
                 media,
-                this.assetCheckBox.Checked,
+                asset,
                 out this.errorInfo)));
 
                 progressForm.Close();
