@@ -105,10 +105,15 @@ namespace Tests
         }
 
         [Fact]
-        public void AnUnsupportedDataTypeIsRefused()
+        public void AnUnsupportedDataTypeOrABitArrayOfMoreThan64BitsIsRefused()
         {
             var exception = Assert.Throws<ArgumentException>(() => Generate(new[] { Adi(1, 0x08, new[] { 0x0D }, new[] { 1 }) }, out _));
             Assert.Equal(Localization.UnsupportedDatatypeError, exception.Message);
+
+            var wide = Adi(2, 0x08, new[] { 11 }, null);
+            wide.NumElements = 3;
+            exception = Assert.Throws<ArgumentException>(() => Generate(new[] { wide }, out _));
+            Assert.Equal(Localization.UnexpectedLengthOfBits, exception.Message);
         }
 
         [Fact]

@@ -26,10 +26,10 @@ namespace Tests
         {
             private readonly Process process;
 
-            public StandIn(params string[] options)
+            public StandIn(string adiList = null, params string[] options)
             {
                 string exe = Path.Combine(Root, "stubs/ModuleStandIn/bin/Debug/net48/ModuleStandIn.exe");
-                string adis = Path.Combine(Root, "stubs/ModuleStandIn/adis.json");
+                string adis = adiList ?? Path.Combine(Root, "stubs/ModuleStandIn/adis.json");
                 this.process = Process.Start(new ProcessStartInfo("ip", $"netns exec abcc-module mono {exe} {adis} --name standin {string.Join(" ", options)}") { UseShellExecute = false });
                 using (var client = new HttpClient())
                 {
@@ -153,7 +153,7 @@ namespace Tests
         public void GenerateSavesTheModulesGsdAndCopiesTheImageBesideIt(params string[] standInOptions)
         {
             string directory = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-            using (new StandIn(standInOptions))
+            using (new StandIn(null, standInOptions))
             using (var ui = new Ui())
             {
                 var form = Scan(ui);
@@ -226,8 +226,11 @@ namespace Tests
         }
 
         [Fact]
-        public void GenerateForAnUnreachableModuleEndsInAnError()
+        public void GenerateForAnUnreachableModuleOrAnAdiTheWriterRefusesEndsInAnError()
         {
+            string adiList = Path.GetTempFileName();
+            // Three 32-bit bit strings without sub-element counts: 96 bits in one data item.
+            File.WriteAllText(adiList, "[{ \"instance\": 1, \"name\": \"Wide\", \"numelements\": 3, \"datatype\": [11, 11, 11], \"descriptor\": [8, 8, 8] }]");
             using (var ui = new Ui())
             {
                 var form = new FormMain();
@@ -239,7 +242,19 @@ namespace Tests
 
                 Assert.Equal(Localization.NoGSDFile + ": " + Localization.ExceptionFetchModuleInfo, ui.Shown.Last());
                 Assert.Equal(Localization.StatusGSDNotCreated, Status(form));
+
+                using (new StandIn(adiList))
+                {
+                    List(form, new ModuleInfo(ModuleAddress, "module", "255.255.255.0", 1, 5));
+                    ui.FileName = Path.GetTempPath();
+                    Click(form, "genGSDbutton");
+                }
+
+                Assert.Equal(Localization.NoGSDFile + ": " + Localization.UnexpectedLengthOfBits, ui.Shown.Last());
+                Assert.Equal(Localization.StatusGSDNotCreated, Status(form));
+                Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), item => item is Searching);
             }
+            File.Delete(adiList);
         }
     }
 }

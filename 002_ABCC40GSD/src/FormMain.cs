@@ -411,7 +411,7 @@ namespace ABCC40_GSD
         /// <summary>
         /// First tries the extended metadata call and falls back to the plain call only when it
         /// returns no list. errorInfo reflects whichever call ran last, and a null result means no
-        /// metadata could be read.
+        /// metadata could be read or the writer refused it.
         /// </summary>
         private XDocument GeneratedGSD(string ipAddress, string vendorID, string deviceID, string mainFamily, string vendName, string productName, string ordNumber, string imageName, bool im5, string conformanceClass, string media, bool asset, out string errorInfo)
         {
@@ -424,7 +424,16 @@ namespace ABCC40_GSD
 
             if (metaData != null)
             {
-                return GSDWriter.GenerateDocument(metaData, vendorID, deviceID, mainFamily, vendName, productName, ordNumber, imageName, im5, conformanceClass, media, asset, out errorInfo);
+                try
+                {
+                    return GSDWriter.GenerateDocument(metaData, vendorID, deviceID, mainFamily, vendName, productName, ordNumber, imageName, im5, conformanceClass, media, asset, out errorInfo);
+                }
+                catch (ArgumentException ex)
+                {
+                    // The writer refuses an unsupported data type, or a data item of more than 64
+                    // bits, by throwing with a message for the user.
+                    errorInfo = ex.Message;
+                }
             }
 
             return null;

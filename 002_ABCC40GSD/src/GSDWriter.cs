@@ -606,8 +606,8 @@ namespace ABCC40_GSD
         /// <summary>
         /// Total bits equal the per-element width times the number of elements, mapped to the
         /// smallest unsigned type. For example, type 35 (3 bits) with 4 elements is 12 bits and
-        /// gives Unsigned16. Anything above 32 bits becomes Unsigned64, even when it exceeds 64
-        /// bits.
+        /// gives Unsigned16. Above 32 bits it is Unsigned64, and more than 64 bits throws
+        /// ArgumentException, as no single type holds them.
         /// </summary>
         private static string GetDataTypeForBitArray(int dataType, int noOfElements)
         {
@@ -648,9 +648,13 @@ namespace ABCC40_GSD
             {
                 return "Unsigned32";
             }
-            else
+            else if (bitLength <= 64)
             {
                 return "Unsigned64";
+            }
+            else
+            {
+                throw new ArgumentException(Properties.Localization.UnexpectedLengthOfBits);
             }
         }
 
