@@ -57,6 +57,7 @@ namespace Tests
             var modules = document.Descendants(Gsdml + "ModuleItem").Select(item => (string)item.Attribute("ID"));
             Assert.Equal(new[] { "ID_MODULE_INPUT_ADI1", "ID_MODULE_OUTPUT_ADI2", "ID_MODULE_INPUT_ADI3", "ID_MODULE_OUTPUT_ADI3" }, modules);
             Assert.Equal(modules, document.Descendants(Gsdml + "ModuleItemRef").Select(item => (string)item.Attribute("ModuleItemTarget")));
+            Assert.Equal(new[] { "0x00000001", "0x10000002", "0x00000003", "0x10000003" }, document.Descendants(Gsdml + "ModuleItem").Select(item => (string)item.Attribute("ModuleIdentNumber")));
             Assert.Equal("Unsigned16", (string)DataItems(document, "ID_MODULE_INPUT_ADI1").Single().Attribute("DataType"));
 
             // Every text the document names is in its text list, once.

@@ -515,16 +515,19 @@ namespace ABCC40_GSD
 
             string idModuleAdiInput = string.Format(IdModuleAdiInputFormat, adi.Instance);
             string idModulenameInput = string.Format(IdModuleNameInputAdiTextFormat, adi.Instance);
+            int moduleIdentNumber = adi.Instance;
 
             if (direction == AccessType.Read)
             {
                 idModuleAdiInput = string.Format(IdModuleAdiOutputFormat, adi.Instance);
                 idModulenameInput = string.Format(IdModuleNameOutputAdiTextFormat, adi.Instance);
+                moduleIdentNumber = SubModuleOutputBaseValue + adi.Instance;
             }
 
-            // Module Item
+            // Module Item. The output module's ident number takes the output base, as its
+            // submodule's does, so the two modules of a read-write item differ.
             moduleItemElement.Add(new XAttribute(IdAttribute, idModuleAdiInput),
-                                  new XAttribute(ModuleIdentNumberAttribute, string.Format(ModuleIdentNumberFormat, adi.Instance)));
+                                  new XAttribute(ModuleIdentNumberAttribute, string.Format(ModuleIdentNumberFormat, moduleIdentNumber)));
 
             moduleInfoElement.Add(new XAttribute(CategoryRefAttribute, categoryRefValue));
 
