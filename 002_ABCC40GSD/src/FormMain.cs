@@ -60,12 +60,12 @@ namespace ABCC40_GSD
 
             this.allNic = NetworkInterface.GetAllNetworkInterfaces();
 
-            // Application.Exit does not stop this constructor, so the rest of it still runs before
-            // the message loop ends.
+            // The message loop has not started yet, so Application.Exit would not end the program
+            // here; the process ends right after the message.
             if (!this.PopulateNwAdaptersComboBox())
             {
                 MessageBox.Show(this, Properties.Localization.NetworkAdapterError, Properties.Localization.ErrorCaption, MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                Application.Exit();
+                Environment.Exit(0);
             }
 
             var args = Environment.GetCommandLineArgs();
@@ -199,11 +199,12 @@ namespace ABCC40_GSD
                     return Tuple.Create(Properties.Localization.NoModuleFound, Properties.Localization.StatusNoModuleFound);
                 }
 
-                socket.SendTo(Hicp_Frame.ToArray(), destinationEndPoint);
                 EndPoint remoteEndPoint = new IPEndPoint(this.myIP, HicpPortNumber);
 
                 try
                 {
+                    // A send error goes to the catch below, like a receive error.
+                    socket.SendTo(Hicp_Frame.ToArray(), destinationEndPoint);
                     byte[] data = null;
                     var receivedAnswers = new List<byte[]>();
                     int received = 0;
@@ -586,8 +587,10 @@ namespace ABCC40_GSD
                     {
                         if ((myStream = saveFileDialog1.OpenFile()) != null)
                         {
-                            gsd.Save(myStream);
-                            myStream.Close();
+                            using (myStream)
+                            {
+                                gsd.Save(myStream);
+                            }
 
                             if (!string.IsNullOrEmpty(this.imageNameTextBox.Text))
                             {
@@ -636,21 +639,22 @@ namespace ABCC40_GSD
         {
             try
             {
-                // The Bitmap is not disposed, so the file may stay locked until it is garbage
-                // collected.
-                Bitmap image = new Bitmap(filePath);
-                // BMP is required and checked through the decoded RawFormat, not through the file
-                // extension.
-                if (!ImageFormat.Bmp.Equals(image.RawFormat))
+                // The Bitmap is disposed on the way out, so the file is not left locked.
+                using (Bitmap image = new Bitmap(filePath))
                 {
-                    MessageBox.Show(string.Format(Properties.Localization.ImageNotImage, filePath), Properties.Localization.ErrorCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    return false;
-                }
+                    // BMP is required and checked through the decoded RawFormat, not through the
+                    // file extension.
+                    if (!ImageFormat.Bmp.Equals(image.RawFormat))
+                    {
+                        MessageBox.Show(string.Format(Properties.Localization.ImageNotImage, filePath), Properties.Localization.ErrorCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        return false;
+                    }
 
-                if (image.Width != ImageWidth || image.Height != ImageHeight)
-                {
-                    MessageBox.Show(string.Format(Properties.Localization.ImageWrongSize, filePath, ImageWidth.ToString(), ImageHeight.ToString()), Properties.Localization.ErrorCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    return false;
+                    if (image.Width != ImageWidth || image.Height != ImageHeight)
+                    {
+                        MessageBox.Show(string.Format(Properties.Localization.ImageWrongSize, filePath, ImageWidth.ToString(), ImageHeight.ToString()), Properties.Localization.ErrorCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        return false;
+                    }
                 }
             }
             catch (ArgumentException)
@@ -745,7 +749,7 @@ namespace ABCC40_GSD
         {
             var openDialog = new OpenFileDialog()
             {
-                InitialDirectory = Environment.SpecialFolder.CommonPictures.ToString(),
+                InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.CommonPictures),
                 Filter = Properties.Localization.ImageFileFilter,
                 Title = Properties.Localization.SelectImageTitle,
                 CheckFileExists = true
