@@ -35,8 +35,10 @@ namespace TORRELIO.Common
 		public static Prompt SpeakAsync(string textToSpeak)
 		{
 			// Each call gets its own synthesizer, so concurrent calls share no synthesizer state.
-			// SpeakAsync returns before the speech finishes.
+			// SpeakAsync returns before the speech finishes, and the synthesizer is disposed when
+			// it has finished.
 			var speaker = new SpeechSynthesizer();
+			speaker.SpeakCompleted += (sender, e) => speaker.Dispose();
 			var promptBuilder = new PromptBuilder(new CultureInfo(AmericanEnglishCultureName));
 			promptBuilder.AppendText(textToSpeak);
 			return speaker.SpeakAsync(promptBuilder);

@@ -42,17 +42,29 @@ namespace System.Speech.Synthesis
         }
     }
 
+    public class SpeakCompletedEventArgs : EventArgs
+    {
+        internal SpeakCompletedEventArgs()
+        {
+        }
+    }
+
     public sealed class SpeechSynthesizer : IDisposable
     {
+        public event EventHandler<SpeakCompletedEventArgs> SpeakCompleted;
+
         public void Speak(PromptBuilder promptBuilder)
         {
             Console.Out.WriteLine(promptBuilder.Text);
         }
 
-        /// <summary>Speaks the prompt as Speak does; the text is written before it returns.</summary>
+        /// <summary>
+        /// Speaks the prompt as Speak does, then raises SpeakCompleted; both happen before it returns.
+        /// </summary>
         public Prompt SpeakAsync(PromptBuilder promptBuilder)
         {
             this.Speak(promptBuilder);
+            this.SpeakCompleted?.Invoke(this, new SpeakCompletedEventArgs());
             return new Prompt();
         }
 
