@@ -260,30 +260,33 @@ namespace TORRELIO.Common
             }
 
             // Linked so a faulted or canceled task can end the wait early without cancelling the
-            // caller's token; the caller's token still ends it too.
-            CancellationTokenSource linkedTokenSource = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken);
-            bool breakForFault = (waitOrBreakOptions & WaitOrBreakOptions.BreakForFault) == WaitOrBreakOptions.BreakForFault;
-            bool breakForCancellation = (waitOrBreakOptions & WaitOrBreakOptions.BreakForCancellation) == WaitOrBreakOptions.BreakForCancellation;
-
-            foreach (Task task in tasks)
+            // caller's token; the caller's token still ends it too. It is disposed on the way out,
+            // which drops its registration on the caller's token.
+            using (CancellationTokenSource linkedTokenSource = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken))
             {
-                // The continuations run on the linked token, so once it is cancelled the remaining
-                // ones are dropped rather than run.
-                task.ContinueWith(item =>
-                    {
-                        if ((item.IsFaulted && breakForFault) || (item.IsCanceled && breakForCancellation))
-                        {
-                            linkedTokenSource.Cancel();
-                        }
-                    },
-                    linkedTokenSource.Token,
-                    TaskContinuationOptions.ExecuteSynchronously,
-                    TaskScheduler.Current);
-            }
+                bool breakForFault = (waitOrBreakOptions & WaitOrBreakOptions.BreakForFault) == WaitOrBreakOptions.BreakForFault;
+                bool breakForCancellation = (waitOrBreakOptions & WaitOrBreakOptions.BreakForCancellation) == WaitOrBreakOptions.BreakForCancellation;
 
-            // Ends with OperationCanceledException when the linked token is cancelled, whether by
-            // the caller or by a break option; returns false only on timeout.
-            return Task.WaitAll(tasks, millisecondsTimeout, linkedTokenSource.Token);
+                foreach (Task task in tasks)
+                {
+                    // The continuations run on the linked token, so once it is cancelled the
+                    // remaining ones are dropped rather than run.
+                    task.ContinueWith(item =>
+                        {
+                            if ((item.IsFaulted && breakForFault) || (item.IsCanceled && breakForCancellation))
+                            {
+                                linkedTokenSource.Cancel();
+                            }
+                        },
+                        linkedTokenSource.Token,
+                        TaskContinuationOptions.ExecuteSynchronously,
+                        TaskScheduler.Current);
+                }
+
+                // Ends with OperationCanceledException when the linked token is cancelled, whether
+                // by the caller or by a break option; returns false only on timeout.
+                return Task.WaitAll(tasks, millisecondsTimeout, linkedTokenSource.Token);
+            }
         }
 
         /// <summary>
