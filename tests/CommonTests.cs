@@ -36,6 +36,7 @@ namespace Tests
             }
 
             Assert.Equal(littleEndian ? new byte[] { 4, 3, 2, 1 } : new byte[] { 1, 2, 3, 4 }, AbccTypes.ConvertToBytes(0x01020304, littleEndian));
+            Assert.Equal(littleEndian ? new byte[] { 0, 0, 0xC0, 0x3F } : new byte[] { 0x3F, 0xC0, 0, 0 }, AbccTypes.ConvertToBytes(1.5f, littleEndian));
         }
 
         [Fact]
@@ -45,6 +46,7 @@ namespace Tests
             Assert.Equal(new byte[] { 1, 0, 1 }, AbccTypes.ConvertToBytes(new[] { true, false, true }, true));
             Assert.Equal(new byte[] { 0x41, 0x42 }, AbccTypes.ConvertToBytes(new[] { 'A', 'B' }, true));
             Assert.Equal(new byte[] { 1, 0, 0, 0, 0, 0, 0, 0 }, AbccTypes.ConvertToBytes(new ulong[] { 1 }, true));
+            Assert.Equal(new byte[] { 0x3F, 0xC0, 0, 0 }, AbccTypes.ConvertToBytes(new[] { 1.5f }, false));
             Assert.Empty(AbccTypes.ConvertToBytes(new int[0], true));
         }
 

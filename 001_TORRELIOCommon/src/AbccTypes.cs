@@ -363,7 +363,14 @@ namespace TORRELIO.Common
 
 			if (abccValue.GetType() == typeof (float))
 			{
-				return BitConverter.GetBytes((float) abccValue);
+				if (BitConverter.IsLittleEndian != toLittleEndian)
+				{
+					return BitConverter.GetBytes((float) abccValue).Reverse();
+				}
+				else
+				{
+					return BitConverter.GetBytes((float) abccValue);
+				}
 			}
 
 			var abccArrayOfFloat = abccValue as IEnumerable<float>;
@@ -372,7 +379,16 @@ namespace TORRELIO.Common
 				IEnumerable<byte> intermediate = new byte[0];
 				foreach (float item in abccArrayOfFloat)
 				{
-					intermediate = intermediate.Concat(BitConverter.GetBytes(item));
+					IEnumerable<byte> bytes;
+					if (BitConverter.IsLittleEndian != toLittleEndian)
+					{
+						bytes = BitConverter.GetBytes(item).Reverse();
+					}
+					else
+					{
+						bytes = BitConverter.GetBytes(item);
+					}
+					intermediate = intermediate.Concat(bytes);
 				}
 				return intermediate;
 			}
@@ -436,7 +452,7 @@ namespace TORRELIO.Common
 				throw new ArgumentException("The number of bytes does not match the type.");
 			}
 
-			// This is lazy so the copy and reversal happen only for the multi-byte integer types.
+			// This is lazy so the copy and reversal happen only for the multi-byte number types.
 			// For example, big-endian 00 00 01 00 on a little-endian host becomes 00 01 00 00,
 			// which reads as 256.
 			var convertedValue = new Lazy<byte[]>(() => (isLittleEndian == BitConverter.IsLittleEndian) ? value.ToArray() : value.Reverse().ToArray());
@@ -491,7 +507,7 @@ namespace TORRELIO.Common
 			}
 			else if (type == typeof(float))
             {
-				result = BitConverter.ToSingle(value.ToArray(), 0);
+				result = BitConverter.ToSingle(convertedValue.Value, 0);
 			}
 			else
 			{
