@@ -363,14 +363,7 @@ namespace TORRELIO.Common
 
 			if (abccValue.GetType() == typeof (float))
 			{
-				if (BitConverter.IsLittleEndian != toLittleEndian)
-				{
-					return BitConverter.GetBytes((float) abccValue).Reverse();
-				}
-				else
-				{
-					return BitConverter.GetBytes((float) abccValue);
-				}
+				return BitConverter.IsLittleEndian != toLittleEndian ? BitConverter.GetBytes((float) abccValue).Reverse() : BitConverter.GetBytes((float) abccValue);
 			}
 
 			var abccArrayOfFloat = abccValue as IEnumerable<float>;
@@ -379,16 +372,7 @@ namespace TORRELIO.Common
 				IEnumerable<byte> intermediate = new byte[0];
 				foreach (float item in abccArrayOfFloat)
 				{
-					IEnumerable<byte> bytes;
-					if (BitConverter.IsLittleEndian != toLittleEndian)
-					{
-						bytes = BitConverter.GetBytes(item).Reverse();
-					}
-					else
-					{
-						bytes = BitConverter.GetBytes(item);
-					}
-					intermediate = intermediate.Concat(bytes);
+					intermediate = intermediate.Concat(BitConverter.IsLittleEndian != toLittleEndian ? BitConverter.GetBytes(item).Reverse() : BitConverter.GetBytes(item));
 				}
 				return intermediate;
 			}
