@@ -33,6 +33,6 @@ case "${1:-}" in
         trap 'kill $module 2>/dev/null; down' EXIT
         ip netns exec abcc-module mono stubs/ModuleStandIn/bin/Debug/net48/ModuleStandIn.exe "${1:-stubs/ModuleStandIn/adis.json}" "${@:2}" &
         module=$!
-        ip netns exec abcc-app mono 002_ABCC40GSD/bin/Debug/net48/ABCC40_GSD.exe
+        ip netns exec abcc-app mono ABCC40_GSD/bin/Debug/net48/ABCC40_GSD.exe
         ;;
 esac
