@@ -31,7 +31,7 @@ namespace ABCC40_GSD
             /// </summary>
             private bool IsBitDataItemType(int dataType)
             {
-                return IsBitDataType(dataType) && dataType != 11 && dataType != 10 && dataType != 9;
+                return IsBitDataType(dataType) && dataType != (int)BitsDataTypes.Bits32 && dataType != (int)BitsDataTypes.Bits16 && dataType != (int)BitsDataTypes.Bits8;
             }
 
             /// <summary>
@@ -119,7 +119,7 @@ namespace ABCC40_GSD
                     // bits. For example, 17 becomes 24 and 8 stays 8.
                     bitLengthInBucket = (bitLengthInBucket + 7) & (~7);
 
-                    for (int bitsConsumed = 0; bitsConsumed < bitLengthInBucket; bitsConsumed += 8)
+                    for (int bitsConsumed = 0; bitsConsumed < bitLengthInBucket; bitsConsumed += DataItemSize)
                     {
                         element = GSDWriter.CreateDataTypeElementWithText(adi.Instance, direction, profibusNamespaceElement, numberOfDocumentElements, GsdmlUnsigned8, textListElement);
                         numberOfDocumentElements++;
@@ -434,13 +434,13 @@ namespace ABCC40_GSD
 
                 // Both checks can be true for the same item, which then yields two modules sharing
                 // the same instance number.
-                if ((adi.Descriptor[0] & 0x08) == 8)
+                if ((adi.Descriptor[0] & (int)AccessType.Write) == (int)AccessType.Write)
                 {
                     AddModuleItem(AccessType.Write, profibusNamespaceElement, new XElement(profibusNamespaceElement + InputElementName),
                                   moduleListElement, externalTextListTextLanguage, useableModulesElement, adi, elementNumber);
                 }
 
-                if ((adi.Descriptor[0] & 0x10) == 16)
+                if ((adi.Descriptor[0] & (int)AccessType.Read) == (int)AccessType.Read)
                 {
                     AddModuleItem(AccessType.Read, profibusNamespaceElement, new XElement(profibusNamespaceElement + OutputElementName),
                                   moduleListElement, externalTextListTextLanguage, useableModulesElement, adi, elementNumber);
@@ -564,7 +564,7 @@ namespace ABCC40_GSD
         /// </summary>
         private static bool IsBitDataType(int dataType)
         {
-            if ((dataType >= 9 && dataType <= 11) ||
+            if ((dataType >= (int)BitsDataTypes.Bits8 && dataType <= (int)BitsDataTypes.Bits32) ||
                 (dataType >= 32 && dataType <= 48) ||
                 (dataType >= 65 && dataType <= 71))
             {
@@ -583,11 +583,11 @@ namespace ABCC40_GSD
         {
             switch (dataType)
             {
-                case 9:
+                case (int)BitsDataTypes.Bits8:
                     return 8;
-                case 10:
+                case (int)BitsDataTypes.Bits16:
                     return 16;
-                case 11:
+                case (int)BitsDataTypes.Bits32:
                     return 32;
                 default:
                     {
@@ -618,9 +618,9 @@ namespace ABCC40_GSD
 
             switch (dataType)
             {
-                case 9: { bitLength = 8 * noOfElements; }break;
-                case 10: { bitLength = 16 * noOfElements; }break;
-                case 11: { bitLength = 32 * noOfElements; }break;
+                case (int)BitsDataTypes.Bits8: { bitLength = 8 * noOfElements; }break;
+                case (int)BitsDataTypes.Bits16: { bitLength = 16 * noOfElements; }break;
+                case (int)BitsDataTypes.Bits32: { bitLength = 32 * noOfElements; }break;
                 default:
                     {
                         if (dataType >= 32 && dataType <= 48)
