@@ -257,10 +257,9 @@ namespace ABCC40_GSD
             List<string> errors = new List<string>();
 
             XNamespace profibusNamespaceElement = GsdmlProfinetDeviceNameSpace;
-            string productNameWithOutSpaces = productName;
             // Only ordinary spaces are removed before the value is used as DNS_CompatibleName.
             // Other characters pass through unchanged.
-            productNameWithOutSpaces = productNameWithOutSpaces.Replace(" ", string.Empty);
+            string productNameWithOutSpaces = productName.Replace(" ", string.Empty);
 
             int inModuleNo = 0;
 
@@ -288,22 +287,11 @@ namespace ABCC40_GSD
                                        Element(profibusNamespaceElement + ExternalTextListName).
                                        Element(profibusNamespaceElement + PrimaryLanguageName);
 
-            XElement deviceItemElement = gsdmlDocument.Root.Element(profibusNamespaceElement + ProfileBodyName).
-                                                         Element(profibusNamespaceElement + ApplicationProcessName).
-                                                         Element(profibusNamespaceElement + DeviceAccessPointListName).
-                                                         Element(profibusNamespaceElement + DeviceAccessPointItemName);
-
             XElement useableModulesElement = gsdmlDocument.Root.Element(profibusNamespaceElement + ProfileBodyName).
                                                           Element(profibusNamespaceElement + ApplicationProcessName).
                                                           Element(profibusNamespaceElement + DeviceAccessPointListName).
                                                           Element(profibusNamespaceElement + DeviceAccessPointItemName).
                                                           Element(profibusNamespaceElement + UseableModulesName);
-
-            XElement moduleInfoElement = gsdmlDocument.Root.Element(profibusNamespaceElement + ProfileBodyName).
-                         Element(profibusNamespaceElement + ApplicationProcessName).
-                         Element(profibusNamespaceElement + DeviceAccessPointListName).
-                         Element(profibusNamespaceElement + DeviceAccessPointItemName).
-                         Element(profibusNamespaceElement + ModuleInfoName);
 
             XElement vendorNameElement = gsdmlDocument.Root.Element(profibusNamespaceElement + ProfileBodyName).
                          Element(profibusNamespaceElement + ApplicationProcessName).
@@ -333,7 +321,7 @@ namespace ABCC40_GSD
                                                     Element(profibusNamespaceElement + GraphicsListName).
                                                     Element(profibusNamespaceElement + GraphicItemName);
 
-            XElement deviceAccesPointItem = gsdmlDocument.Root.Element(profibusNamespaceElement + ProfileBodyName).
+            XElement deviceAccessPointItem = gsdmlDocument.Root.Element(profibusNamespaceElement + ProfileBodyName).
                                                     Element(profibusNamespaceElement + ApplicationProcessName).
                                                     Element(profibusNamespaceElement + DeviceAccessPointListName).
                                                     Element(profibusNamespaceElement + DeviceAccessPointItemName);
@@ -368,11 +356,11 @@ namespace ABCC40_GSD
                 XElement assetManagementElement = new XElement(profibusNamespaceElement + AssetManagementElementName);
                 // Adding an empty string alongside the element adds no text content to the access
                 // point item.
-                deviceAccesPointItem.Add(assetManagementElement, string.Empty);
+                deviceAccessPointItem.Add(assetManagementElement, string.Empty);
             }
 
             // Set the DNS_CompatibleName.
-            deviceAccesPointItem.SetAttributeValue(DnsCompatibleNameAttribute, productNameWithOutSpaces);
+            deviceAccessPointItem.SetAttributeValue(DnsCompatibleNameAttribute, productNameWithOutSpaces);
 
             // Generate the DeviceFunction, Device, Device Identity, Vendor and Text elements.
             XElement deviceFunctionElement = new XElement(profibusNamespaceElement + DeviceFunctionAttribute);
@@ -483,7 +471,7 @@ namespace ABCC40_GSD
             XElement infoTextElement = new XElement(profibusNamespaceElement + InfoTextName);
             XElement textElement = new XElement(profibusNamespaceElement + TextElementName);
             XElement moduleItemRefElement = new XElement(profibusNamespaceElement + ModuleItemRefName);
-            XElement inputElement = new XElement(profibusNamespaceElement + InputOutputElementName);
+            XElement ioDataElement = new XElement(profibusNamespaceElement + InputOutputElementName);
 
             string categoryRefValue = CatRefInputModules;
             // The submodule ident number is the direction base plus the element count shifted left
@@ -511,31 +499,31 @@ namespace ABCC40_GSD
                 AddDatatypesFromJSonMetaData(adi, direction, dataElement, textListElement, profibusNamespaceElement, elementNumber);
             }
 
-            inputElement.Add(dataElement);
+            ioDataElement.Add(dataElement);
 
-            string idModuleAdiInput = string.Format(IdModuleAdiInputFormat, adi.Instance);
-            string idModulenameInput = string.Format(IdModuleNameInputAdiTextFormat, adi.Instance);
+            string idModuleAdi = string.Format(IdModuleAdiInputFormat, adi.Instance);
+            string idModuleName = string.Format(IdModuleNameInputAdiTextFormat, adi.Instance);
             int moduleIdentNumber = adi.Instance;
 
             if (direction == AccessType.Read)
             {
-                idModuleAdiInput = string.Format(IdModuleAdiOutputFormat, adi.Instance);
-                idModulenameInput = string.Format(IdModuleNameOutputAdiTextFormat, adi.Instance);
+                idModuleAdi = string.Format(IdModuleAdiOutputFormat, adi.Instance);
+                idModuleName = string.Format(IdModuleNameOutputAdiTextFormat, adi.Instance);
                 moduleIdentNumber = SubModuleOutputBaseValue + adi.Instance;
             }
 
             // Module Item. The output module's ident number takes the output base, as its
             // submodule's does, so the two modules of a read-write item differ.
-            moduleItemElement.Add(new XAttribute(IdAttribute, idModuleAdiInput),
+            moduleItemElement.Add(new XAttribute(IdAttribute, idModuleAdi),
                                   new XAttribute(ModuleIdentNumberAttribute, string.Format(ModuleIdentNumberFormat, moduleIdentNumber)));
 
             moduleInfoElement.Add(new XAttribute(CategoryRefAttribute, categoryRefValue));
 
-            nameElement.Add(new XAttribute(TextIdAttribute, idModulenameInput));
+            nameElement.Add(new XAttribute(TextIdAttribute, idModuleName));
 
             infoTextElement.Add(new XAttribute(TextIdAttribute, IdInfoTextAdi));
 
-            XElement virtualSubModuleList = CreateVirtSubmodListElement(direction, profibusNamespaceElement, inputElement, adi, submodBaseNumber);
+            XElement virtualSubModuleList = CreateVirtSubmodListElement(direction, profibusNamespaceElement, ioDataElement, adi, submodBaseNumber);
 
             moduleInfoElement.Add(nameElement);
             moduleInfoElement.Add(infoTextElement);
@@ -545,14 +533,14 @@ namespace ABCC40_GSD
             moduleListElement.Add(moduleItemElement);
 
             // Linking Module Items and Useable Modules
-            textElement.Add(new XAttribute(TextIdAttribute, idModulenameInput),
+            textElement.Add(new XAttribute(TextIdAttribute, idModuleName),
                             new XAttribute(ValueAttribute, adi.Name));
 
             // The module name text is appended to the end of the text list, after any DataItem
             // texts added above.
             textListElement.Add(textElement);
 
-            moduleItemRefElement.Add(new XAttribute(ModuleItemTargetAttribute, idModuleAdiInput),
+            moduleItemRefElement.Add(new XAttribute(ModuleItemTargetAttribute, idModuleAdi),
                                      new XAttribute(AllowedInSlotsAttribute, AllowedInSlotsAttributeValue));
 
             useableModListElement.Add(moduleItemRefElement);
@@ -855,23 +843,23 @@ namespace ABCC40_GSD
 
             XElement virtualSubmodListInfoText = new XElement(profibusNameSpaceElement + InfoTextName);
 
-            string idSubModAdiInput = string.Format(IdSubModuleInputAdiFormat, adi.Instance);
-            string idModulenameInput = string.Format(IdModuleNameInputAdiTextFormat, adi.Instance);
+            string idSubModAdi = string.Format(IdSubModuleInputAdiFormat, adi.Instance);
+            string idModuleName = string.Format(IdModuleNameInputAdiTextFormat, adi.Instance);
             if (direction == AccessType.Read)
             {
-                idSubModAdiInput = string.Format(IdSubModuleInputAdiFormat, adi.Instance);
-                idModulenameInput = string.Format(IdModuleNameOutputAdiTextFormat, adi.Instance);
+                idSubModAdi = string.Format(IdSubModuleOutputAdiFormat, adi.Instance);
+                idModuleName = string.Format(IdModuleNameOutputAdiTextFormat, adi.Instance);
             }
 
-            virtualSubmoduleItemElement.Add(new XAttribute(IdAttribute, idSubModAdiInput),
-                                            new XAttribute(SubmoduleIdentNumberAttribute, string.Format(ModuleIdentNumberFormat, subModId)),
+            virtualSubmoduleItemElement.Add(new XAttribute(IdAttribute, idSubModAdi),
+                                            new XAttribute(SubmoduleIdentNumberAttribute, string.Format(SubModuleIdFormat, subModId)),
                                             new XAttribute(FixedInSubslotsAttribute, FixedInSubslotsAttributeValue),
                                             new XAttribute(MayIssueProcessAlarmAttribute, FalseValue));
 
             virtualSubmoduleItemElement.Add(ioDataElement);
             virtualSubmoduleItemElement.Add(virtualSubmodListModuleInfo);
 
-            virtualSubmodListName.Add(new XAttribute(TextIdAttribute, idModulenameInput));
+            virtualSubmodListName.Add(new XAttribute(TextIdAttribute, idModuleName));
 
             virtualSubmodListInfoText.Add(new XAttribute(TextIdAttribute, IdSubModuleInfoElementGroupText));
 
