@@ -99,8 +99,7 @@ namespace ABCC40_GSD
                 // Turns a non-success HTTP status into HttpRequestException, which the public
                 // methods map to a localized message.
                 response.EnsureSuccessStatusCode();
-                string responseBody = await response.Content.ReadAsStringAsync();
-                return responseBody;
+                return await response.Content.ReadAsStringAsync();
             }
         }
         

@@ -69,21 +69,19 @@ namespace ABCC40_GSD
         /// </summary>
         public JSonMetaDataEx(JSonMetaData oldFormat)
         {
-            JSonMetaDataEx ret = this;
-
-            ret.IO = 0;
-            ret.DataType = new List<int>() { oldFormat.DataType };
-            ret.Descriptor = new List<int>() { oldFormat.Access };
-            ret.ElementName = new List<string>() { oldFormat.Name };
-            ret.NumElements = oldFormat.NumElements;
+            this.IO = 0;
+            this.DataType = new List<int>() { oldFormat.DataType };
+            this.Descriptor = new List<int>() { oldFormat.Access };
+            this.ElementName = new List<string>() { oldFormat.Name };
+            this.NumElements = oldFormat.NumElements;
             // Left null, since the old format has no sub-element counts: GSDWriter then takes the
             // per-element path.
-            ret.NumSubElements = null;
-            ret.Max = oldFormat.Max;
-            ret.Min = oldFormat.Min;
-            ret.Instance = oldFormat.Instance;
-            ret.Name = oldFormat.Name;
-            ret.Access = oldFormat.Access;
+            this.NumSubElements = null;
+            this.Max = oldFormat.Max;
+            this.Min = oldFormat.Min;
+            this.Instance = oldFormat.Instance;
+            this.Name = oldFormat.Name;
+            this.Access = oldFormat.Access;
         }
 
         /// <summary>
