@@ -37,7 +37,7 @@ namespace ABCC40_GSD
         public NetworkInterface[] allNic;
         public IPAddress myIP;
         public IPAddress[] myIPAddresses;
-        public ToolTip deviceIDTooltip, moduleIDTooltip, vendorNameTooltip, orderNoTt, imageTooltip, deviceNameTooltip;
+        public ToolTip deviceIDTooltip, moduleIDTooltip, vendorNameTooltip, orderNoTooltip, imageTooltip, deviceNameTooltip;
         public string vendorID;
         public string deviceID;
         public string orderNumber;
@@ -93,7 +93,7 @@ namespace ABCC40_GSD
 
         #region EventProcessing
 
-        private void VendIDtextBox_TextChanged(object sender, EventArgs e)
+        private void VendorIDtextBox_TextChanged(object sender, EventArgs e)
         {
             String inputString = this.vendorIDtextBox.Text;
             int tempInt;
@@ -1118,7 +1118,7 @@ namespace ABCC40_GSD
             this.vendorIDtextBox.ShortcutsEnabled = false;
             this.vendorIDtextBox.Size = new System.Drawing.Size(101, 20);
             this.vendorIDtextBox.TabIndex = 8;
-            this.vendorIDtextBox.TextChanged += new System.EventHandler(this.VendIDtextBox_TextChanged);
+            this.vendorIDtextBox.TextChanged += new System.EventHandler(this.VendorIDtextBox_TextChanged);
             // 
             // orderNoTextBox
             // 
