@@ -56,11 +56,11 @@ namespace TORRELIO.Common
 
 			columnIndex = 0;
 
-			string rollOver = match.Groups[1].Value;
+			string columnLetters = match.Groups[1].Value;
 
-			for (int i = 0; i < rollOver.Length; i++)
+			for (int i = 0; i < columnLetters.Length; i++)
 			{
-				char c = rollOver[i];
+				char c = columnLetters[i];
 				// This is bijective base 26: "AB" is 1*26 + 2 = 28, which becomes column index 27.
 				columnIndex = columnIndex * 26 + ((c - 'A' + 1));
 			}
